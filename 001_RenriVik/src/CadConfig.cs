@@ -274,7 +274,7 @@ public static class CadConfig
                 CadRegKey = @"Software\Autodesk\Autocad\R28.0";
                 break;
             case ciDSCadAc25:
-                AplRegKey = @"Ac20";
+                AplRegKey = @"Ac25";
                 CadName = "A25";
                 CadRegKey = @"Software\Autodesk\Autocad\R29.0";
                 break;
@@ -356,31 +356,31 @@ public static class CadConfig
         {
             if (key != null)
             {
-                key.SetValue("AplID", IdRejestracji);
+                key.SetValue("CadID", IdRejestracji);
                 key.SetValue("UserRegisterType", 2);
                 key.SetValue("UserRegisterOrg", Licencjobiorca ?? "");
                 key.SetValue("UserRegister", Licencjobiorca ?? "");
                 key.SetValue("Locale", 1045);
                 key.SetValue(cZenmeVoTypeID, IdCadType);
                 key.SetValue("IDAplikacji", IDAplikacji);
-                key.SetValue("IDLicencji", IDLicencji);
-                key.SetValue("CzyPrawidlowa", LicencjaCzyPrawidlowa);
-                key.SetValue("DataPoczatku", LicencjaDataPoczatku);
-                key.SetValue("DataKonca", LicencjaDataKonca);
-                key.SetValue("icencjaTyp", LicencjaTyp);
-                key.SetValue("AplNazwa", AplNazwa);
-                key.SetValue("AplProducent", AplProducent);
-                key.SetValue("AplWersja", AplWersja);
-                key.SetValue("AplWersjaSerwer", AplWersjaSerwer);
-                key.SetValue("AplPomocEmail", AplPomocEmail);
-                key.SetValue("AplPomocTelefon", AplPomocTelefon);
-                key.SetValue("AplDomena", AplDomena);
-                key.SetValue("AplStronaInstalki", AplStronaInstalki);
-                key.SetValue("AplStronaPomocy", AplStronaPomocy);
-                key.SetValue("AplStronaInstrukcji", AplStronaInstrukcji);
-                key.SetValue("AplStronaRejestracji", AplStronaRejestracji);
-                key.SetValue("AplStronaInformacji", AplStronaInformacji);
-                key.SetValue("Licencjobiorca", Licencjobiorca);
+                key.SetValue("CadIDLicencji", IDLicencji);
+                key.SetValue("CadCzyPrawidlowa", LicencjaCzyPrawidlowa);
+                key.SetValue("CadDataPoczatku", LicencjaDataPoczatku);
+                key.SetValue("CadDataKonca", LicencjaDataKonca);
+                key.SetValue("CadTypLicencji", LicencjaTyp);
+                key.SetValue("CadAplNazwa", AplNazwa);
+                key.SetValue("CadAplProducent", AplProducent);
+                key.SetValue("CadAplWersja", AplWersja);
+                key.SetValue("CadAplWersjaSerwer", AplWersjaSerwer);
+                key.SetValue("CadAplPomocEmail", AplPomocEmail);
+                key.SetValue("CadAplPomocTelefon", AplPomocTelefon);
+                key.SetValue("CadAplDomena", AplDomena);
+                key.SetValue("CadAplStronaInstalki", AplStronaInstalki);
+                key.SetValue("CadAplStronaPomocy", AplStronaPomocy);
+                key.SetValue("CadAplStronaInstrukcji", AplStronaInstrukcji);
+                key.SetValue("CadAplStronaRejestracji", AplStronaRejestracji);
+                key.SetValue("CadAplStronaInformacji", AplStronaInformacji);
+                key.SetValue("CadLicencjobiorca", Licencjobiorca);
             }
         }
     }

@@ -74,7 +74,7 @@ public class CadRejestracja
         }
     }
 
-    public async void RejestrujLicencje(Guid idlicencji)
+    public async Task RejestrujLicencje(Guid idlicencji)
     {
         if (CadConfig.IDLicencji != idlicencji)
         {

@@ -45,9 +45,7 @@ namespace RenriVik.Helpers
                 {
                     if (shortGuid.StartsWith("PELRIMEX|"))
                     {
-                        // Removes only the first 4 characters of the prefix, so the rest of it
-                        // stays in front of the text passed to TryParse.
-                        shortGuid = shortGuid.Remove(0, 4);
+                        shortGuid = shortGuid.Remove(0, "PELRIMEX|".Length);
                     }
                     if (Guid.TryParse(shortGuid, out output))
                     {
