@@ -104,6 +104,32 @@ public class RejestracjaTests : IDisposable
     }
 
     [Fact]
+    public async Task WywolanieBezTokenuNieWysylaPoprzedniego()
+    {
+        serwis.Stop();
+        HttpListener nasluch = new HttpListener();
+        nasluch.Prefixes.Add(RestCadDefault.Url);
+        nasluch.Start();
+        RestBase zTokenem = new RestBase();
+        zTokenem.Settings(RestCadDefault.Url, "token", "rejestracjaaplikacji.php");
+        RestBase bezTokenu = new RestBase();
+        bezTokenu.Settings(RestCadDefault.Url, "", "rejestracjaaplikacji.php");
+        List<string> naglowki = new List<string>();
+
+        foreach (RestBase rest in new[] { zTokenem, bezTokenu })
+        {
+            Task<string> odpowiedz = rest.GetAsync();
+            HttpListenerContext context = await nasluch.GetContextAsync();
+            naglowki.Add(context.Request.Headers["Authorization"]);
+            context.Response.Close();
+            await odpowiedz;
+        }
+        nasluch.Close();
+
+        Assert.Equal(new[] { "Bearer token", null }, naglowki);
+    }
+
+    [Fact]
     public async Task StronicowanieWysylaPodanyLimitIOffset()
     {
         RejestracjaAplikacjiService rejapl = new RejestracjaAplikacjiService();

@@ -36,10 +36,11 @@ namespace RenriVik.Helpers
         {
             // Stays empty when the class has no instances or every read throws or yields null.
             string result = "";
-            ManagementClass mc = new
+            using ManagementClass mc = new
             ManagementClass(wmiClass);
+            using ManagementObjectCollection instances = mc.GetInstances();
             foreach (ManagementObject mo
-            in mc.GetInstances())
+            in instances)
             {
                 // Keeps only the first instance that gives a readable value; the break stops the
                 // loop there.

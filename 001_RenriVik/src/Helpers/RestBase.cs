@@ -85,7 +85,7 @@ namespace RenriVik.Helpers
 
         public async Task<string> GetAsync(string id)
         {
-            // The id is sent as a query value without URL encoding.
+            // The id is sent as a URL-encoded query value.
             Dictionary<string, string> queryParam = new Dictionary<string, string> { { "id", id } };
             string respons = await RestService.ServiceGetAsync(url, address, auth, queryParam);
             return await Task.FromResult(respons);

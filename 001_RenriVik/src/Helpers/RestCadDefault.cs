@@ -22,7 +22,7 @@ namespace RenriVik.Helpers
             "https://api.vendor.example";
 
         /// <summary>
-        /// Sets Auth only for an empty key; any other key leaves Auth unchanged.
+        /// Sets Auth from ApiKey for an empty key; any other key becomes Auth itself.
         /// </summary>
         public static void SetAuth(string key)
         {
@@ -31,6 +31,10 @@ namespace RenriVik.Helpers
                 // With the all-zero default ApiKey, ToShortGuid returns an empty string, and Init
                 // then sends no Authorization header.
                 Auth = PelrimexGuid.ToShortGuid(ApiKey);
+            }
+            else
+            {
+                Auth = key;
             }
         }
 

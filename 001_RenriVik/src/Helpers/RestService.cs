@@ -10,8 +10,7 @@ using System.Threading.Tasks;
 namespace RenriVik.Helpers
 {
     /// <summary>
-    /// Shares one HttpClient and cookie container across all calls; headers set by one request stay
-    /// for later ones.
+    /// Shares one HttpClient and cookie container across all calls; each call sets its headers anew.
     /// </summary>
     public static class RestService
     {
@@ -51,9 +50,9 @@ namespace RenriVik.Helpers
                         {
                             param += "&";
                         }
-                        // Keys and values are joined without URL encoding, so '&', '=' or spaces
-                        // in them change the query.
-                        param += kvp.Key + "=" + kvp.Value;
+                        // Keys and values are URL-encoded, so '&', '=' or spaces in them stay
+                        // part of the value.
+                        param += Uri.EscapeDataString(kvp.Key) + "=" + Uri.EscapeDataString(kvp.Value);
                     }
                 }
             }
@@ -85,10 +84,14 @@ namespace RenriVik.Helpers
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(
                 new MediaTypeWithQualityHeaderValue(applicationType));
-            // With an empty auth the previous Authorization header is left in place, not cleared.
+            // With an empty auth the previous Authorization header is cleared.
             if (authType != "" && auth != "")
             {
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(authType, auth);
+            }
+            else
+            {
+                httpClient.DefaultRequestHeaders.Authorization = null;
             }
 
 
@@ -257,8 +260,8 @@ namespace RenriVik.Helpers
                 string authType, string auth, string applicationType,
                 string id)
         {
-            // The id is appended without encoding; an empty id still sends "?id=".
-            Uri urlContent = UrlContent(url, address, "?id=" + id);
+            // The id is URL-encoded; an empty id still sends "?id=".
+            Uri urlContent = UrlContent(url, address, "?id=" + Uri.EscapeDataString(id));
             Init(authType, auth, applicationType);
 
             if (httpClient != null)
