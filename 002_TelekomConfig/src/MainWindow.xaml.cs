@@ -53,11 +53,11 @@ namespace TelekomConfig
         private void InstallCadZwCAD()
         {
 
-
+            RegistryKey newRK = null;
             try
             {
 
-                RegistryKey newRK = Registry.CurrentUser.OpenSubKey(RenriVik.CadConfig.CadRegKey);
+                newRK = Registry.CurrentUser.OpenSubKey(RenriVik.CadConfig.CadRegKey);
 
                 if (newRK != null)
                 {
@@ -86,29 +86,28 @@ namespace TelekomConfig
 
                         if (newRK != null)
                         {
-                            // GetValue returns null when the value is absent, so a Config key
-                            // without ZWCADSEARCHPATH throws here and the error box is shown.
-                            string searchPath = newRK.GetValue("ZWCADSEARCHPATH").ToString();
-                            // Contains is a plain substring test, so a folder is also treated as
-                            // present when it is only part of a longer path already listed. Each
+                            // A Config key without ZWCADSEARCHPATH starts from an empty path.
+                            string searchPath = newRK.GetValue("ZWCADSEARCHPATH", "").ToString();
+                            // A folder counts as present only where a listed path ends with it
+                            // before a semicolon, not where it is the start of a longer path. Each
                             // missing folder is put in front, so the last one added ends up first.
                             // Example: with "X" already there, adding A and B gives "B;A;X".
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPath))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPath + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPath + @";" + searchPath;
                             }
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPathBl))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPathBl + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPathBl + @";" + searchPath;
                             }
 
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPathDane))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPathDane + ";"))
                             {
                                 // This separator has a space after the semicolon, unlike the two
                                 // above.
                                 searchPath = RenriVik.CadConfig.AplPathDane + @"; " + searchPath;
                             }
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPathMnu))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPathMnu + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPathMnu + @"; " + searchPath;
                             }
@@ -123,15 +122,20 @@ namespace TelekomConfig
             {
                 System.Windows.MessageBox.Show("Błąd programu: " + ex.Message);
             }
+            finally
+            {
+                newRK?.Close();
+            }
         }
 
         private void InstallCadBcCAD()
         {
 
+            RegistryKey newRK = null;
             try
             {
 
-                RegistryKey newRK = Registry.CurrentUser.OpenSubKey(RenriVik.CadConfig.CadRegKey);
+                newRK = Registry.CurrentUser.OpenSubKey(RenriVik.CadConfig.CadRegKey);
 
                 if (newRK != null)
                 {
@@ -155,24 +159,23 @@ namespace TelekomConfig
 
                         if (newRK != null)
                         {
-                            // GetValue returns null when SRCHPATH is absent, so this throws and
-                            // nothing is written.
-                            string searchPath = newRK.GetValue("SRCHPATH").ToString();
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPath))
+                            // A Config key without SRCHPATH starts from an empty path.
+                            string searchPath = newRK.GetValue("SRCHPATH", "").ToString();
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPath + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPath + @";" + searchPath;
                             }
 
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPathBl))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPathBl + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPathBl + @";" + searchPath;
                             }
 
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPathDane))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPathDane + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPathDane + @"; " + searchPath;
                             }
-                            if (!searchPath.Contains(RenriVik.CadConfig.AplPathMnu))
+                            if (!(searchPath + ";").Contains(RenriVik.CadConfig.AplPathMnu + ";"))
                             {
                                 searchPath = RenriVik.CadConfig.AplPathMnu + @"; " + searchPath;
                             }
@@ -186,6 +189,10 @@ namespace TelekomConfig
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show("Błąd programu: " + ex.Message);
+            }
+            finally
+            {
+                newRK?.Close();
             }
         }
 
@@ -226,10 +233,10 @@ namespace TelekomConfig
             try
             {
 
-                RegistryKey telekomOld = Registry.LocalMachine.OpenSubKey(RenriVik.CadConfig.AplRegKey);
-                // The user key is created even when the machine key is missing. It is closed only
-                // on the path where the machine key exists.
-                RegistryKey telekom = Registry.CurrentUser.CreateSubKey(RenriVik.CadConfig.AplRegKey);
+                using RegistryKey telekomOld = Registry.LocalMachine.OpenSubKey(RenriVik.CadConfig.AplRegKey);
+                // The user key is created even when the machine key is missing. Both keys are
+                // closed on every path.
+                using RegistryKey telekom = Registry.CurrentUser.CreateSubKey(RenriVik.CadConfig.AplRegKey);
                 if (telekomOld != null)
                 {
                     string[] names = telekomOld.GetValueNames();
