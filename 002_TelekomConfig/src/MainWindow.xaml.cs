@@ -201,26 +201,25 @@ namespace TelekomConfig
             // Re-reads the old registry values before writing the search path. The constructor
             // also calls this once at startup.
             RenriVik.TelekomConf.TelekomGetFromOldReg();
-            int Typ = RenriVik.CadConfig.IdCadType;
             // Only these two ranges of type PelriMex change a search path. Any other ID leaves the CAD
             // settings untouched.
-            switch (Typ)
+            switch (RenriVik.CadConfig.IdCadType)
             {
-                case 10020:
-                case 10021:
-                case 10022:
-                case 10023:
-                case 10024:
-                case 10025:
+                case RenriVik.CadConfig.ciDSCadBc20:
+                case RenriVik.CadConfig.ciDSCadBc21:
+                case RenriVik.CadConfig.ciDSCadBc22:
+                case RenriVik.CadConfig.ciDSCadBc23:
+                case RenriVik.CadConfig.ciDSCadBc24:
+                case RenriVik.CadConfig.ciDSCadBc25:
                     InstallCadBcCAD();
                     break;
 
-                case 30020:
-                case 30021:
-                case 30022:
-                case 30023:
-                case 30024:
-                case 30025:
+                case RenriVik.CadConfig.ciDSCadZw20:
+                case RenriVik.CadConfig.ciDSCadZw21:
+                case RenriVik.CadConfig.ciDSCadZw22:
+                case RenriVik.CadConfig.ciDSCadZw23:
+                case RenriVik.CadConfig.ciDSCadZw24:
+                case RenriVik.CadConfig.ciDSCadZw25:
                     InstallCadZwCAD();
                     break;
 
