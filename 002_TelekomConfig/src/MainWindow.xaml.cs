@@ -41,8 +41,7 @@ namespace TelekomConfig
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            // Closing is refused while isBussy is set. In the code shown nothing ever sets it to
-            // true.
+            // Closing is refused while isBussy is set. Nothing in this window sets it to true.
             if (isBussy == true)
             {
                 return;

@@ -22,7 +22,7 @@ namespace RenriVik.Helpers
             // A slash is inserted only when address is non-empty; param is appended unchanged.
             if (address != "")
             {
-                if (!url.EndsWith('/'.ToString()))
+                if (!url.EndsWith("/"))
                 {
                     url = url + "/";
                 }
@@ -158,7 +158,7 @@ namespace RenriVik.Helpers
                         $"Error GetAsync {urlContent} {ex.Message}", ex);
                 }
             }
-            // Reached only if the client is null after Init, which the shown Init never leaves.
+            // Reached only if the client is null after Init, which Init never leaves.
             return "";
         }
 
